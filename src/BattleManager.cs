@@ -34,6 +34,9 @@ public class BattleManager : MonoBehaviour
     [SerializeField] private GameObject _defeatCanvas; 
     [SerializeField] private GameObject _victoryCanvas; 
 
+    [Header("Способности игрока")]
+    [SerializeField] private PlayerLoadoutApplier _loadoutApplier;
+
     private TurnManager _turnManager;
     private bool _isPaused = false;
     private bool _isBattleOver = false; 
@@ -82,6 +85,10 @@ public class BattleManager : MonoBehaviour
             return; 
         }
         
+        // The loadout is added once and the boosts applied once, before the first turn.
+        if (_loadoutApplier != null) _loadoutApplier.ApplyLoadoutToPlayer();
+        BoosterManager.CalculateAndApplyBoosters(allCombatants);
+
         Debug.Log("--- БОЙ НАЧАЛСЯ ---");
         _turnManager.StartTurns(allCombatants);
     }
@@ -155,8 +162,8 @@ public class BattleManager : MonoBehaviour
         }
         else
         {
-            // Defeat waits a fixed 4 seconds; _delayBeforeDefeatScreen is not read here.
-            yield return new WaitForSeconds(4f);
+            // Defeat waits _delayBeforeDefeatScreen, so the monster can eat the player first.
+            yield return new WaitForSeconds(_delayBeforeDefeatScreen);
             Time.timeScale = 1f; 
             
             if (_defeatCanvas != null)

@@ -1,0 +1,10 @@
+/// <summary>
+/// Zone of a timing bar that the cursor stopped in.
+/// </summary>
+public enum HitType
+{
+    Normal,
+    Critical,
+    Miss,
+    RageReset,
+}
