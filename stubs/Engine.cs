@@ -154,6 +154,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.Tweens.RemoveAll(t => !(t.target is Object target) || target == null);
             _pointerTarget = _mouseTarget = null;
             ActiveScene = name;
+            Print($"[scene] {name}");
 
             int firstNew = Components.Count;
             Building = true;
@@ -196,8 +197,12 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "OnEnable");
         }
 
+        /// <summary>
+        /// Also prints each text that the activation brings into view.
+        /// </summary>
         internal static void Activate(GameObject go)
         {
+            foreach (UI.Text text in go.components.OfType<UI.Text>()) Print($"[shown] {go.name}: \"{text.text.Replace("\n", "\\n")}\"");
             foreach (Component c in go.components.ToList())
             {
                 if (go.activeInHierarchy && !c.destroyed) Wake(c);
@@ -242,6 +247,12 @@ namespace UnityEngine
             {
                 Debug.LogError($"Exception: {e.InnerException}");
             }
+        }
+
+        internal static void Print(string line)
+        {
+            Log.Add(line);
+            Console.WriteLine(line);
         }
 
         private static IEnumerable<T> Live<T>() => Components.ToList().OfType<T>();

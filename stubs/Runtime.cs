@@ -56,17 +56,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Print(message?.ToString());
+        public static void Log(object message) => Engine.Print(message?.ToString());
 
-        public static void LogWarning(object message) => Print("Warning: " + message);
+        public static void LogWarning(object message) => Engine.Print("Warning: " + message);
 
-        public static void LogError(object message) => Print("Error: " + message);
-
-        private static void Print(string line)
-        {
-            Engine.Log.Add(line);
-            Console.WriteLine(line);
-        }
+        public static void LogError(object message) => Engine.Print("Error: " + message);
     }
 
     public static class Application
