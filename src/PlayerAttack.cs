@@ -175,7 +175,7 @@ public class PlayerAttack : CombatEntity
 
         // The factor blends base and heavy damage, e.g. base 10, heavy 20, factor 0.5 gives 15; a
         // crit factor above 1 extrapolates past heavy.
-        int calculatedBaseDamage = Mathf.RoundToInt(Mathf.Lerp(_baseDamage, _heavyDamage, damageFactor));
+        int calculatedBaseDamage = Mathf.RoundToInt(Mathf.LerpUnclamped(_baseDamage, _heavyDamage, damageFactor));
 
         // The combo is registered before its bonus is read, so a crit already counts toward its
         // own damage.
