@@ -104,6 +104,6 @@ public abstract class Play : IDisposable
         Click();
         Wait(0.1f);
         if (crit) StopBar("KnightBar", -20f, 20f);
-        else StopBar("KnightBar", 40f, 110f);
+        else StopBar("KnightBar", 50f, 110f);
     }
 }
