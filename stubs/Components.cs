@@ -16,15 +16,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Orthographic, looking along +z; the host sets orthographicSize.
+    /// Orthographic, looking along +z, ten units high.
     /// </summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        private const float OrthographicSize = 5f;
 
         public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
 
-        private float UnitsPerPixel => orthographicSize * 2f / Screen.height;
+        private static float UnitsPerPixel => OrthographicSize * 2f / Screen.height;
 
         public Ray ScreenPointToRay(Vector3 screenPoint)
         {
@@ -106,7 +106,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
 
         internal override string Describe() => string.Join(", ", new[] { $"sprite {color}", base.Describe() }.Where(s => s != null));
     }

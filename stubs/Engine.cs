@@ -170,13 +170,12 @@ namespace UnityEngine
         {
             if (go.destroyed) return;
             foreach (Transform child in go.transform) DestroyObject(child.gameObject);
-            List<MonoBehaviour> wasEnabled = EnabledBehaviours(go);
-            foreach (MonoBehaviour mb in wasEnabled)
+            foreach (MonoBehaviour mb in EnabledBehaviours(go)) Send(mb, "OnDisable");
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>())
             {
                 mb.StopAllCoroutines();
-                Send(mb, "OnDisable");
+                if (mb.awoken) Send(mb, "OnDestroy");
             }
-            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().Where(m => m.awoken)) Send(mb, "OnDestroy");
             go.transform.parent = null;
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;

@@ -159,12 +159,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     /// <summary>
@@ -184,7 +181,6 @@ namespace UnityEngine
         {
             WaitForSeconds _ => Time.time >= _resumeAt - 1e-5f,
             CustomYieldInstruction custom => !custom.keepWaiting,
-            Coroutine other => other.done,
             _ => true,
         };
 
@@ -212,7 +208,7 @@ namespace UnityEngine
                     continue;
                 }
                 _wait = top.Current;
-                if (_wait is IEnumerator nested && !(_wait is CustomYieldInstruction))
+                if (_wait is IEnumerator nested)
                 {
                     _stack.Push(nested);
                     continue;

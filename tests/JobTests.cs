@@ -177,8 +177,7 @@ public class JobTests : Play
         Assert.False(Shown("Human"));
         Assert.True(Shown("EnemyNormal"));
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         PlayerPrefs.SetInt("DragonhoodPoints", 15);
         PlayerPrefs.SetInt("CurrentEpoch", 5);
         Load("BattleScene");
@@ -203,8 +202,7 @@ public class JobTests : Play
         WaitUntil(() => Get<Enemy>("Enemy").Health == 27);
         Assert.Equal(40, player.Health);
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         Scenes.Inventory.activeLoadout.Add(Scenes.Database.allAbilities[1]);
         Load("BattleScene");
         Wait(0.5f);
@@ -308,8 +306,7 @@ public class JobTests : Play
         Wait(0.1f);
         Assert.True(Shown("TutorialCanvas"));
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         PlayerPrefs.SetInt("CurrentEpoch", 3);
         Load("hr2");
         Wait(1f);
@@ -334,8 +331,7 @@ public class JobTests : Play
         Point("KnightUp1");
         Click();
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         PlayerPrefs.FilePath = file;
         Load("hr2");
         Wait(0.1f);
@@ -377,8 +373,7 @@ public class JobTests : Play
         Assert.True(Find("LookTarget").transform.position.x > target.x + 1.5f);
         Assert.NotEqual(sway.ToString(), Find("Sway").transform.position.ToString());
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         Load("hr2");
         Point("Knight");
         Assert.Equal(Color.yellow.ToString(), Get<SpriteRenderer>("Knight").color.ToString());
@@ -424,8 +419,7 @@ public class JobTests : Play
         inventory.Reset();
         Assert.Empty(inventory.unlockedAbilities);
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         Load("hr2");
         Wait(0.1f);
         Point("Knight");

@@ -18,6 +18,14 @@ public abstract class Play : IDisposable
     protected Play()
     {
         PlayerPrefs.FilePath = null;
+        Restart();
+    }
+
+    /// <summary>
+    /// A new start of the game: nothing loaded, the saves kept.
+    /// </summary>
+    protected static void Restart()
+    {
         Engine.Reset();
         Scenes.Register();
     }

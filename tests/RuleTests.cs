@@ -56,8 +56,7 @@ public class RuleTests : Play
         Assert.False(manager.TryBuyNextUpgrade(CharacterType.Knight));
         Assert.Equal(0, manager.KnightCurrentLevel);
 
-        Engine.Reset();
-        Scenes.Register();
+        Restart();
         PlayerPrefs.SetInt("UpgradePoints", 20);
         PlayerPrefs.SetInt("DragonhoodPoints", 0);
         Load("hr2");
