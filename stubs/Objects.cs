@@ -28,15 +28,14 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) Engine.DestroyObject(go);
-            else if (obj is Component c) Engine.DestroyObject(c.gameObject);
-        }
+        /// <summary>
+        /// At once, with OnDisable and OnDestroy; the scripts destroy whole objects only.
+        /// </summary>
+        public static void Destroy(Object obj) => Engine.DestroyObject((GameObject)obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            var go = (GameObject)target;
             while (go.transform.parent != null) go = go.transform.parent.gameObject;
             go.persistent = true;
         }
