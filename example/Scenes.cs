@@ -70,10 +70,10 @@ public static class Scenes
         upgrades.epochsConfig = new List<EpochSettings>
         {
             Epoch("Эпоха I", 1, 3, 50),
-            Epoch("Эпоха II", 1, 4, 70),
-            Epoch("Эпоха III", 2, 5, 90),
-            Epoch("Эпоха IV", 2, 6, 120),
-            Epoch("Эпоха V", 3, 8, 150),
+            Epoch("Эпоха II", 1, 4, 60),
+            Epoch("Эпоха III", 2, 5, 70),
+            Epoch("Эпоха IV", 2, 6, 85),
+            Epoch("Эпоха V", 3, 8, 100),
         };
         upgrades.dragonhoodConfig = new DragonhoodSettings { pointsForBeast = 5, pointsForDragon = 15, maxDragonPoints = 25 };
         upgrades.knightUpgrades = new List<UpgradeNode>

@@ -164,21 +164,27 @@ public class RuleTests : Play
     [Fact]
     public void LastEpochWin_ShowsVictoryAndNewGameResetsSaves()
     {
+        PlayerPrefs.SetInt("CurrentEpoch", 5);
+        PlayerPrefs.SetInt("KnightScaleLevel", 4);
+        PlayerPrefs.SetInt("DragonScaleLevel", 1);
+        PlayerPrefs.SetInt("DragonScaleUnlocked", 1);
         Load("BattleScene");
-        ScaleUpgradeManager.Instance.epochsConfig.RemoveRange(1, 4);
-        Attack();
-        NextPlayerTurn();
-        Attack();
-        NextPlayerTurn();
+        for (int hit = 0; hit < 3; hit++)
+        {
+            Attack();
+            NextPlayerTurn();
+        }
         Attack();
         WaitUntil(() => Shown("VictoryCanvas"));
-        Assert.Equal(1, PlayerPrefs.GetInt("UpgradePoints"));
+        Assert.Equal(4, PlayerPrefs.GetInt("UpgradePoints"));
         Assert.Equal("BattleScene", Engine.ActiveScene);
 
         Point("NewGame");
         Click();
-        Assert.Equal(0, PlayerPrefs.GetInt("UpgradePoints"));
+        Assert.Equal(0, PlayerPrefs.GetInt("KnightScaleLevel"));
         Assert.Equal(2, Engine.Log.Count(line => line == "[scene] BattleScene"));
+        Wait(0.1f);
+        Assert.Equal(50, Get<Enemy>("Enemy").Health);
     }
 
     [Fact]
