@@ -169,13 +169,13 @@ public class Enemy : CombatEntity
             
             if (_spriteRenderer != null)
             {
-                // Stops running scale tweens without completing them, so the punch starts from the
-                // current scale; EnemyRage's growth tween is stopped too.
-                transform.DOKill(false);
+                // Completes the sequence of an earlier hit, so the punch starts from the scale it
+                // ended on.
+                transform.DOKill(true);
                 
                 _spriteRenderer.DOKill(true);
                 
-                Sequence seq = DOTween.Sequence();
+                Sequence seq = DOTween.Sequence().SetTarget(transform);
                 seq.Append(transform.DOPunchScale(-_punchScale, _animationDuration * 2f, 5, 0.1f));
                 seq.Join(_spriteRenderer.DOColor(Color.red, _animationDuration));
                 

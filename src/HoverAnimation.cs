@@ -19,8 +19,8 @@ public class HoverAnimation : MonoBehaviour, IPointerEnterHandler, IPointerExitH
             _enemy = GetComponentInParent<Enemy>();
         }
 
-        // Автоматически ищем игрока на сцене, если он не был назначен в инспекторе
-        if (_player == null)
+        // Автоматически ищем игрока на сцене, если он не был назначен в инспекторе и этот объект не враг
+        if (_player == null && _enemy == null)
         {
             _player = FindObjectOfType<PlayerAttack>();
         }

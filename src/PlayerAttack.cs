@@ -262,11 +262,11 @@ public class PlayerAttack : CombatEntity
 
             if (_spriteRenderer != null)
             {
-                // Tweens from an earlier hit are stopped first so overlapping hits do not stack
-                // scale or leave a stuck colour.
-                transform.DOKill(false);
+                // The sequence from an earlier hit is completed first so overlapping hits do not
+                // stack scale or leave a stuck colour.
+                transform.DOKill(true);
                 _spriteRenderer.DOKill(true);
-                Sequence damageVisualSequence = DOTween.Sequence();
+                Sequence damageVisualSequence = DOTween.Sequence().SetTarget(transform);
                 damageVisualSequence.Append(_spriteRenderer.DOColor(_damageColor, _animationDuration));
                 damageVisualSequence.Join(transform.DOPunchScale(-_punchScale, _animationDuration * 2f, 2, 0.5f));
                 damageVisualSequence.Append(_spriteRenderer.DOColor(_originalSpriteColor, _animationDuration));

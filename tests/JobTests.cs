@@ -87,6 +87,17 @@ public class JobTests : Play
         Assert.Equal(36, Get<PlayerAttack>("Player").Health);
         Wait(1f);
         Assert.True(Get<TurnManager>("battleManager").IsPlayerTurn);
+
+        // A second hit during the first hit's punch leaves the size as it was.
+        foreach (CombatEntity fighter in new CombatEntity[] { Get<PlayerAttack>("Player"), Get<Enemy>("Enemy") })
+        {
+            string size = fighter.transform.localScale.ToString();
+            fighter.TakeDamage(1);
+            Wait(0.1f);
+            fighter.TakeDamage(1);
+            Wait(1f);
+            Assert.Equal(size, fighter.transform.localScale.ToString());
+        }
     }
 
     [Fact]
@@ -365,6 +376,7 @@ public class JobTests : Play
         Load("BattleScene");
         Point("Enemy");
         Assert.True(Get<Animator>("EnemyNormal").GetBool("isHovered"));
+        Assert.False(Get<Animator>("Human").GetBool("isHovered"));
         Vector3 target = Find("LookTarget").transform.position;
         Vector3 sway = Find("Sway").transform.position;
         Engine.MoveMouse(1920f, 1080f);
