@@ -89,7 +89,7 @@ public class Enemy : CombatEntity
     }
     
     // =========================================================
-    // ОБНОВЛЕННЫЙ ХОД
+    // ХОД
     // =========================================================
     public override void StartTurn()
     {
@@ -101,7 +101,7 @@ public class Enemy : CombatEntity
         StartCoroutine(ExecuteIntentRoutine());
     }
     
-    // Новая корутина, которая держит врага в состоянии "ходит" пока играет анимация
+    // Корутина, которая держит врага в состоянии "ходит" пока играет анимация
     private IEnumerator ExecuteIntentRoutine()
     {
         // Dying or the player winning during this wait stops the attack before damage.
