@@ -52,15 +52,15 @@ public class DragonhoodUI : MonoBehaviour
         if (humanBar != null) humanBar.DOFillAmount(humanFill, duration);
 
         // 2. Расчет шкалы Зверя
-        float pointsForBeast = points - cfg.pointsForBeast;
+        float beastPoints = points - cfg.pointsForBeast;
         float beastCapacity = cfg.pointsForDragon - cfg.pointsForBeast;
-        float beastFill = Mathf.Clamp01(pointsForBeast / beastCapacity);
+        float beastFill = Mathf.Clamp01(beastPoints / beastCapacity);
         if (beastBar != null) beastBar.DOFillAmount(beastFill, duration);
 
         // 3. Расчет шкалы Дракона
-        float pointsForDragon = points - cfg.pointsForDragon;
+        float dragonPoints = points - cfg.pointsForDragon;
         float dragonCapacity = cfg.maxDragonPoints - cfg.pointsForDragon;
-        float dragonFill = Mathf.Clamp01(pointsForDragon / dragonCapacity);
+        float dragonFill = Mathf.Clamp01(dragonPoints / dragonCapacity);
         if (dragonBar != null) dragonBar.DOFillAmount(dragonFill, duration);
 
         // --- ЛОГИКА ИКОНОК ---
