@@ -46,7 +46,7 @@ public class PlayerLoadoutApplier : MonoBehaviour
             
             // Running this twice adds each ability again, and the boost stacks when BoosterManager
             // runs.
-            if (playerObject.AddComponent(abilityType) as AbilityBase != null)
+            if (playerObject.AddComponent(abilityType) != null)
             {
                 Debug.Log($"На игрока добавлена способность: {ability.displayName}");
             }
